@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using Enums;
+using static Enums;
 using UnityEngine;
-using Modules;
+using static Modules;
 
 public class Core : MonoBehaviour
 {
@@ -276,6 +276,8 @@ public class Core : MonoBehaviour
 
     private static void StorageOverflowAlarm(ResourceType type)
     {
+        if (!storageAlarms.Contains(type))
+            storageAlarms.Add(type);
     }
 
     public static LifeSupportState SetLifeSupportState(int current, int total)

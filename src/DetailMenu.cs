@@ -1,5 +1,5 @@
-using Enums;
-using Modules;
+using static Enums;
+using static Modules;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -41,6 +41,11 @@ public class Enums
         OptionsMenu = 6
     }
 
+    public enum MenuState
+    {
+        HUD = 0
+    }
+
     public enum MessageType
     {
         Message = 0,
@@ -81,6 +86,11 @@ public class Enums
         Upgrading = 4,
         Maintaining = 5,
         Repairing = 6
+    }
+
+    public enum TaskState
+    {
+        Completed = 1
     }
 
     public enum UnitType

@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
 
 	public void ClearSlot( int index)
 	{
-		Core.slots[ index] = new Module( string.Empty);
+		Core.slots[ index] = new Module( string.Empty) { index = index };
 		SlotAnimTrigger( index, "Empty");
 		var img = btnSlots[ index].transform.Find( "Image1").GetComponent<Image>();
 		img.fillAmount = 0;
@@ -518,7 +518,7 @@ public class GameManager : MonoBehaviour
 					break;
 				case 18:
 					if( Core.slots.Where( x => x.id == "BATTERY" && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
-					ShowMessageBox( Core.GetLabel( "T13"));
+					ShowMessageBox( Core.GetLabel( "T18"));
 					Core.ObjectiveCompleted( 4);
 					break;
 			}

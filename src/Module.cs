@@ -704,7 +704,7 @@ public class Module
         Core.workerBusy -= worker;
 
         GameManager.instance.ClearSlot(index);
-        GameManager.instance.HideMenu(Enums.MenuState.HUD);
+        GameManager.instance.HideMenu((int)Enums.MenuState.HUD);
     }
 
     public void SetBuildClock()
@@ -785,7 +785,7 @@ public class Module
             id = null;
             Core.ReturnResources(memoryConsumption[0], costCredit[0], costComponent[0]);
             GameManager.instance.SlotAnimTrigger(index, "Empty");
-            GameManager.instance.HideMenu(Enums.MenuState.HUD);
+            GameManager.instance.HideMenu((int)Enums.MenuState.HUD);
             GameManager.instance.Log("Building " + name + " cancelled.", Enums.MessageType.Message);
             level = 0;
         }

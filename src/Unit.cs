@@ -20,7 +20,7 @@ public class Unit: MonoBehaviour
     {
         get
         {
-            if (state == Enums.SlotState.NotBuilt || state == Enums.SlotState.Broken)
+            if (state == Enums.SlotState.Empty || state == Enums.SlotState.Broken)
                 return 0;
 
             // The default figures give (-200 - 100 + 100) × 1 = -200, and maintenance 50 at level
@@ -32,7 +32,7 @@ public class Unit: MonoBehaviour
     {
         get
         {
-            if (state == Enums.SlotState.NotBuilt || state == Enums.SlotState.Broken)
+            if (state == Enums.SlotState.Empty || state == Enums.SlotState.Broken)
                 return 0;
 
             return (maintenanceComponent - 100 + maintenance) * level;
