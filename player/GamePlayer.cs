@@ -36,6 +36,7 @@ public class GamePlayer
                 var button = Active<Button>(a[1]);
                 if (button == null)
                     return;
+                Engine.Starts();
                 button.onClick.Invoke();
                 Frames(1);
                 break;
@@ -43,6 +44,7 @@ public class GamePlayer
                 var slider = Active<Slider>(a[1]);
                 if (slider == null)
                     return;
+                Engine.Starts();
                 slider.value = Number(a[2]);
                 Frames(1);
                 break;

@@ -42,10 +42,10 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        // Start of each behaviour that has not started yet; the player calls it before the input of a frame.
+        public static void Starts()
         {
-            List<Component> all = AllComponents();
-            foreach (Component c in all)
+            foreach (Component c in AllComponents())
             {
                 if (c is MonoBehaviour b && Running(b) && !b.started)
                 {
@@ -53,6 +53,12 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
+        }
+
+        public static void Frame()
+        {
+            Starts();
+            List<Component> all = AllComponents();
             foreach (Component c in all)
             {
                 if (c is MonoBehaviour b && Running(b) && b.started)
