@@ -81,6 +81,7 @@ public static class AlarmManager
     public static void ResetUserPrefs()
     {
         SetAlarms(new int[10]);
+        Core.storageAlarms.Clear();
         alarmTip = string.Empty;
     }
 

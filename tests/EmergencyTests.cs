@@ -37,6 +37,21 @@ public class EmergencyTests : GameTest
     }
 
     [Fact]
+    public void SlideToRestartClearsStorageAlarms()
+    {
+        StartGame();
+        Module food = Put(5, Modules.Get("FOODSTORAGE"));
+        food.stored = food.Storage;
+        Core.UpdateStorageMods(10, new System.Collections.Generic.List<Module> { food });
+        Run("wait 3");
+        Assert.Equal(1, AlarmManager.alarmFoodStorage);
+        Run("click GameManager/btnMenuPause", "slide GameManager/OptionsMenu/sliderRestart 1");
+        StartGame();
+        Run("wait 3", "click GameManager/btnMenuAlarm");
+        Assert.Equal(0, Get<Animator>("GameManager/CommandMenu/pnlAlarmFoodStorage").GetInteger("Param"));
+    }
+
+    [Fact]
     public void EmptyBatteryIsRefilledAndBrokenShieldStartsAnew()
     {
         StartGame();
