@@ -161,6 +161,14 @@ public class GamePlayer
             Append(text, "rect", null, camera.rect.x, camera.rect.y, camera.rect.width, camera.rect.height);
             text.Append(camera.orthographic ? " size=" + Format(camera.orthographicSize) : " fov=" + Format(camera.fieldOfView));
         }
+        var animator = go.GetComponent<Animator>();
+        if (animator != null && animator.integers.Count > 0)
+            text.Append(" anim=" + string.Join(",", animator.integers.Select(x => x.Key + ":" + x.Value)));
+        if (animator != null && animator.triggers.Count > 0)
+            text.Append(" trigger=" + animator.triggers.Last());
+        var renderer = go.GetComponent<MeshRenderer>();
+        if (renderer != null)
+            Append(text, "offset", null, renderer.material.mainTextureOffset.x, renderer.material.mainTextureOffset.y);
         text.AppendLine();
         for (int i = 0; i < t.childCount; i++)
         {

@@ -1,5 +1,6 @@
 // Stands in for the Unity scene files: builds each scene's objects in code.
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -16,7 +17,22 @@ public static class SceneBuilder
 
     private static readonly string[] hidden =
     {
-        "BuildMenu", "DetailMenu", "CommandMenu", "TradeMenu", "OptionsMenu", "MessageBox", "WarningBox", "RevealAnim", "ImgSelection"
+        "BuildMenu", "DetailMenu", "CommandMenu", "TradeMenu", "OptionsMenu", "MessageBox", "WarningBox", "RevealAnim", "ImgSelection", "pnlTab2"
+    };
+
+    // Panel the code shows and hides, fields of the same script that the scene nests inside it.
+    private static readonly (string panel, string fields)[] panels =
+    {
+        ("pnlTab1", "btnBuild[0-8]"),
+        ("pnlTab2", "btnBuild(9|1[0-7])"),
+        ("pnlRequirement", "btnExecute|txtReq.+"),
+        ("pnlProgress", "imgProgressBar|txtTimeRemain|btnCancel"),
+        ("pnlStat4", "txtStat4|txtStatValue4|imgStat4[ab]"),
+        ("pnlStat5", "txtStat5|txtStatValue5|btnStat5(Ext|Add)"),
+        ("pnlStat6", "imgStat6|txtStat6"),
+        ("pnlCommand", "(txt|img|txtTitle)(Memory|Electricity|Component|Point|Water|Oxygen|Food|Credit|PanteniteOre|Pantenite|Worker|Morale)"),
+        ("pnlObjective", "(img|txt)Objective\\d|btnReward"),
+        ("pnlAlarm", "pnlAlarm.+|txtAlarmDesc"),
     };
 
     // Object name pattern, components it carries, children the code finds (Name#N: Name0..Name(N-1)).
@@ -99,6 +115,16 @@ public static class SceneBuilder
             for (int i = 0; i < length; i++)
                 array.SetValue(Make(script.transform, field.Name + i, type, true), i);
             field.SetValue(script, array);
+        }
+        Transform root = script.transform;
+        foreach (var entry in panels)
+        {
+            Transform panel = root.Find(entry.panel);
+            foreach (Transform child in Enumerable.Range(0, root.childCount).Select(root.GetChild).ToList())
+            {
+                if (panel != null && Regex.IsMatch(child.name, "^(" + entry.fields + ")$"))
+                    child.SetParent(panel);
+            }
         }
     }
 

@@ -26,6 +26,7 @@ public abstract class BaseTest : GameTest
 public class BaseTests : BaseTest
 {
     private const string B = "GameManager/BuildMenu/", P = D + "pnlDroneStation/", T = D + "pnlTechLab/";
+    private const string R = D + "pnlRequirement/", PR = P + "pnlRequirement/";
 
     [Fact]
     public void NewGameContinuesAfterSaveAndExitWithDemolish()
@@ -38,9 +39,9 @@ public class BaseTests : BaseTest
         Assert.Equal(9900 + Core.electricityGen, int.Parse(Text(G + "TxtElectricity")));
         Assert.Equal(24000f.ToString("N"), Text(G + "TxtCredit"));
         Assert.Equal(5, Core.companies.Count);
-        Run($"click {G}btnSlots7", $"click {B}btnBuild0", $"click {G}btnSlots8", $"click {B}btnBuild3", "wait 6",
-            $"click {G}btnSlots8", $"click {P}btnExecute", $"click {D}btnClose",
-            $"click {G}btnSlots7", $"click {D}btnTabDemolish", $"click {D}btnExecute");
+        Run($"click {G}btnSlots7", $"click {B}pnlTab1/btnBuild0", $"click {G}btnSlots8", $"click {B}pnlTab1/btnBuild3", "wait 6",
+            $"click {G}btnSlots8", $"click {PR}btnExecute", $"click {D}btnClose",
+            $"click {G}btnSlots7", $"click {D}btnTabDemolish", $"click {R}btnExecute");
         TechManager.techs[1] = Core.currentObjectiveSet = Core.objective2State = 1;
         string credit = Text(G + "TxtCredit");
         int component = Core.slots[1].stored;
@@ -81,11 +82,11 @@ public class BaseTests : BaseTest
         StartGame();
         Run($"click {G}btnSlots4");
         for (int i = 0; i < 15; i++)
-            Assert.NotEqual("", Text(B + "btnBuild" + i + "/TxtTitle"));
-        Assert.Equal("", Text(B + "btnBuild15/TxtTitle"));
-        Assert.Equal("-2000", Text(B + "btnBuild0/TxtCost3"));
-        Assert.Equal("-500", Text(B + "btnBuild0/TxtCost2"));
-        Run($"click {B}btnBuild0");
+            Assert.NotEqual("", Text(B + (i < 9 ? "pnlTab1" : "pnlTab2") + "/btnBuild" + i + "/TxtTitle"));
+        Assert.Equal("", Text(B + "pnlTab2/btnBuild15/TxtTitle"));
+        Assert.Equal("-2000", Text(B + "pnlTab1/btnBuild0/TxtCost3"));
+        Assert.Equal("-500", Text(B + "pnlTab1/btnBuild0/TxtCost2"));
+        Run($"click {B}pnlTab1/btnBuild0");
         Assert.False(Active(G + "BuildMenu"));
         Assert.Equal(22000f.ToString("N"), Text(G + "TxtCredit"));
         Assert.Equal(6500, Core.slots[1].stored);
@@ -93,14 +94,16 @@ public class BaseTests : BaseTest
         Run("wait 6");
         Assert.Equal("Sprites/module_reactor", Bg(4));
         Core.credit = 100;
-        Run($"click {G}btnSlots5", $"click {B}btnBuild13");
+        Run($"click {G}btnSlots5", $"click {B}pnlTab2/btnBuild13");
+        Assert.Contains("inactive: " + B + "pnlTab2/btnBuild13", log.ToString());
+        Run($"click {B}btnNext", $"click {B}pnlTab2/btnBuild13");
         Assert.StartsWith("Not enough resources: Credits", Text(G + "TxtLog"));
         Assert.Equal(100, Core.credit);
         Assert.Equal(6500, Core.slots[1].stored);
         Assert.Equal("", Core.slots[5].id);
         Core.credit = 20000;
-        Run($"click {B}btnBuild13", $"click {G}btnSlots6", $"click {B}btnBuild14",
-            $"click {G}btnSlots7", $"click {B}btnBuild13", $"click {B}btnBuild14");
+        Run($"click {B}pnlTab2/btnBuild13", $"click {G}btnSlots6", $"click {B}pnlTab2/btnBuild14",
+            $"click {G}btnSlots7", $"click {B}pnlTab2/btnBuild13", $"click {B}pnlTab2/btnBuild14");
         Assert.Equal(11000, Core.credit);
         Assert.Equal("", Core.slots[7].id);
     }
@@ -115,34 +118,35 @@ public class BaseTests : BaseTest
         Run($"click {G}btnSlots4");
         Assert.Equal("[1] Reactor", Text(D + "txtTitle"));
         Assert.Equal("No workers: add workers", Text(D + "pnlInfo/Text"));
-        Run($"click {D}btnStat5Add", $"click {D}btnStat5Add", $"click {D}btnStat5Ext");
-        Assert.Equal("1/5", Text(D + "txtStatValue5"));
+        Run($"click {D}pnlStat5/btnStat5Add", $"click {D}pnlStat5/btnStat5Add", $"click {D}pnlStat5/btnStat5Ext");
+        Assert.Equal("1/5", Text(D + "pnlStat5/txtStatValue5"));
         Assert.Equal("1/10", Text(G + "TxtWorker"));
         Run($"click {D}btnTabUpgrade");
-        Assert.Equal("-2500", Text(D + "txtReqCredit"));
-        Run($"click {D}btnExecute");
+        Assert.Equal("-2500", Text(R + "txtReqCredit"));
+        Run($"click {R}btnExecute");
         Assert.Equal(21500, Core.credit);
         reactor.timeRemain = 1;
         Run("wait 2");
         Assert.Equal("[2] Reactor", Text(D + "txtTitle"));
         Run($"click {D}btnTabMaintenance");
-        int cost = int.Parse(Text(D + "txtReqCredit"));
-        Run($"click {D}btnExecute");
+        int cost = int.Parse(Text(R + "txtReqCredit"));
+        Run($"click {R}btnExecute", $"click {R}btnExecute");
         Assert.Equal(SlotState.Maintaining, reactor.state);
+        Assert.Contains("inactive: " + R + "btnExecute", log.ToString());
         Assert.Equal(21500 + cost, Core.credit);
-        Run($"click {D}btnCancel");
+        Run($"click {D}pnlProgress/btnCancel");
         Assert.Equal(21500, Core.credit);
         reactor.maintenance = 1;
         reactor.DecreaseMaintenence();
         Assert.Equal("Sprites/module_broken", Bg(4));
         Run($"click {D}btnTabMaintenance");
-        Assert.Equal("-1300", Text(D + "txtReqCredit"));
-        Run($"click {D}btnExecute");
+        Assert.Equal("-1300", Text(R + "txtReqCredit"));
+        Run($"click {R}btnExecute");
         Assert.Equal(20200, Core.credit);
         reactor.timeRemain = 1;
         Run("wait 2");
         Assert.Equal("Sprites/module_reactor", Bg(4));
-        Run($"click {D}btnTabDemolish", $"click {D}btnExecute");
+        Run($"click {D}btnTabDemolish", $"click {R}btnExecute");
         Assert.Equal(22200, Core.credit);
         Assert.Equal("Sprites/module_empty", Bg(4));
         Assert.False(Active(G + "DetailMenu"));
@@ -159,15 +163,15 @@ public class BaseTests : BaseTest
         Assert.Equal("Sprites/btn_drone_empty_selected", Sprite(P + "btnDrones0"));
         Run($"click {P}btnDrones1");
         Assert.Equal("Sprites/btn_drone_empty", Sprite(P + "btnDrones0"));
-        Assert.Equal("-600", Text(P + "txtReqCredit"));
-        Run($"click {P}btnExecute");
+        Assert.Equal("-600", Text(PR + "txtReqCredit"));
+        Run($"click {PR}btnExecute");
         Assert.Equal(23400, Core.credit);
         Assert.Equal("Sprites/btn_drone_full_selected", Sprite(P + "btnDrones1"));
         station.drones[1].maintenance = 50;
         Run("wait 1");
-        int cost = int.Parse(Text(P + "txtReqCredit"));
+        int cost = int.Parse(Text(PR + "txtReqCredit"));
         Assert.True(cost < 0);
-        Run($"click {P}btnExecute");
+        Run($"click {PR}btnExecute");
         Assert.Equal(23400 + cost, Core.credit);
         Assert.Equal(100, station.drones[1].maintenance);
         Run("wait 3");
@@ -223,7 +227,7 @@ public class BaseTests : BaseTest
         Assert.Equal("Sprites/tech1", Sprite(T + "BtnTech1/Image"));
         Assert.False(Active(T + "btnExecute"));
         Run($"click {D}btnClose", $"click {G}btnSlots3");
-        Assert.EndsWith("/ 12000", Text(D + "txtStat6"));
+        Assert.EndsWith("/ 12000", Text(D + "pnlStat6/txtStat6"));
     }
 
     [Fact]

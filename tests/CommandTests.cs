@@ -21,17 +21,17 @@ public class CommandTests : GameTest
             Assert.EndsWith("_over", Get<Image>(M + tabs[i]).sprite.name);
         }
         Assert.Equal("7000/7500", Text(M + "pnlMining/txtStorage2"));
-        Assert.Equal("24000", Text(M + "txtCredit"));
+        Assert.Equal("24000", Text(M + "pnlCommand/txtCredit"));
         string[] ranking = { "Ibaria Global", "3N Engineering", "Sasyman", "Yusuv Industries", "NovaMine" };
         for (int i = 0; i < 5; i++)
             Assert.Equal(ranking[i], Text(M + "pnlCorporate/items" + i + "/TxtTitle"));
         for (int i = 1; i <= 4; i++)
         {
-            Assert.Equal(Core.GetLabel("M0-" + i), Text(M + "txtObjective" + i));
-            Assert.Equal("Sprites/icon_objective0", Get<Image>(M + "imgObjective" + i).sprite.name);
+            Assert.Equal(Core.GetLabel("M0-" + i), Text(M + "pnlObjective/txtObjective" + i));
+            Assert.Equal("Sprites/icon_objective0", Get<Image>(M + "pnlObjective/imgObjective" + i).sprite.name);
         }
-        Assert.Equal(1, Get<Animator>(M + "pnlAlarmElectricity").GetInteger("Param"));
-        Assert.Equal(Core.GetLabel("A2_TIP"), Text(M + "txtAlarmDesc"));
+        Assert.Equal(1, Get<Animator>(M + "pnlAlarm/pnlAlarmElectricity").GetInteger("Param"));
+        Assert.Equal(Core.GetLabel("A2_TIP"), Text(M + "pnlAlarm/txtAlarmDesc"));
         Assert.Equal("10/20", Text(M + "pnlLifeSupport/txtStorage2"));
         Assert.True(Active(M + "pnlLifeSupport"));
         Assert.False(Active(M + "pnlAlarm"));
@@ -45,14 +45,14 @@ public class CommandTests : GameTest
         StartGame();
         Assert.Equal("Sprites/module_empty_flash", Get<Image>("GameManager/btnSlots4/Bg").sprite.name);
         Run("click GameManager/btnSlots4");
-        Assert.Equal(1, Get<Animator>("GameManager/BuildMenu/btnBuild0").GetInteger("State"));
-        Run("click GameManager/BuildMenu/btnBuild0", "wait 6");
+        Assert.Equal(1, Get<Animator>("GameManager/BuildMenu/pnlTab1/btnBuild0").GetInteger("State"));
+        Run("click GameManager/BuildMenu/pnlTab1/btnBuild0", "wait 6");
         Assert.Equal(Core.GetLabel("T2"), Text("GameManager/MessageBox/txtDesc"));
         Assert.Equal(1, Get<Animator>("GameManager/btnSlots5").GetInteger("Param"));
         Run("click GameManager/MessageBox/btnClose");
         Assert.False(Active("GameManager/MessageBox"));
         Run("click GameManager/btnMenuPause", "click GameManager/OptionsMenu/btnTutorial", "click GameManager/OptionsMenu/btnClose");
-        Run("click GameManager/btnSlots5", "click GameManager/BuildMenu/btnBuild2", "wait 6");
+        Run("click GameManager/btnSlots5", "click GameManager/BuildMenu/pnlTab1/btnBuild2", "wait 6");
         Assert.Equal(4, Core.msgIndex);
         Assert.False(Active("GameManager/MessageBox"));
     }
@@ -69,12 +69,12 @@ public class CommandTests : GameTest
         Assert.Contains("Flash", Get<Animator>("GameManager/btnMenuObjective").triggers);
         Run("click GameManager/MessageBox/btnClose", "click GameManager/btnMenuObjective");
         float credit = Core.credit;
-        Run("click " + M + "btnReward");
+        Run("click " + M + "pnlObjective/btnReward");
         Assert.Equal(1, Core.currentObjectiveSet);
         Assert.Equal(1, Stats.GetInt("OBJECTIVE_INDEX"));
         Assert.Equal(0, Core.objective1State + Core.objective2State + Core.objective3State + Core.objective4State);
         Assert.Equal(0, Stats.GetInt("OBJECTIVE_STATE4"));
-        Assert.False(Active(M + "btnReward"));
+        Assert.False(Active(M + "pnlObjective/btnReward"));
         Assert.True(Active("GameManager/RevealAnim"));
         string reward = Text("GameManager/RevealAnim/Text");
         Assert.Matches(@"^\+\d+ (Credits|Components)$", reward);

@@ -76,15 +76,15 @@ public class CoreRuleTests : BaseTest
     {
         StartGame();
         float memory = Core.memory;
-        Run($"click {G}btnSlots4", $"click {G}BuildMenu/btnBuild0", $"click {G}btnSlots4");
+        Run($"click {G}btnSlots4", $"click {G}BuildMenu/pnlTab1/btnBuild0", $"click {G}btnSlots4");
         Assert.Equal(22000, Core.credit);
-        Run($"click {D}btnCancel");
+        Run($"click {D}pnlProgress/btnCancel");
         Assert.Equal(new[] { memory, 24000, 7000 }, new[] { Core.memory, Core.credit, Core.slots[1].stored });
         Assert.Equal("Sprites/module_empty", Bg(4));
         Put(5, new Modules.Reactor());
-        Run($"click {G}btnSlots5", $"click {D}btnTabUpgrade", $"click {D}btnExecute");
+        Run($"click {G}btnSlots5", $"click {D}btnTabUpgrade", $"click {D}pnlRequirement/btnExecute");
         Assert.Equal(21500, Core.credit);
-        Run($"click {D}btnCancel");
+        Run($"click {D}pnlProgress/btnCancel");
         Assert.Equal(SlotState.Started, Core.slots[5].state);
         Assert.Equal(new[] { 24000f, 7000 }, new[] { Core.credit, Core.slots[1].stored });
         Assert.Equal(memory, Core.memory, 3);

@@ -19,10 +19,11 @@ public class EmergencyTests : GameTest
         Core.slots[3].stored = 500;
         Run("wait 3");
         Assert.Equal(1, AlarmButton());
+        Assert.Contains(" anim=Param:1", player.Show("GameManager/btnMenuAlarm"));
         Run("click GameManager/btnMenuAlarm");
-        Assert.Equal(1, Get<Animator>("GameManager/CommandMenu/pnlAlarmBattery").GetInteger("Param"));
-        Assert.Equal(0, Get<Animator>("GameManager/CommandMenu/pnlAlarmElectricity").GetInteger("Param"));
-        Assert.Equal(Core.GetLabel("A10_TIP"), Text("GameManager/CommandMenu/txtAlarmDesc"));
+        Assert.Equal(1, Get<Animator>("GameManager/CommandMenu/pnlAlarm/pnlAlarmBattery").GetInteger("Param"));
+        Assert.Equal(0, Get<Animator>("GameManager/CommandMenu/pnlAlarm/pnlAlarmElectricity").GetInteger("Param"));
+        Assert.Equal(Core.GetLabel("A10_TIP"), Text("GameManager/CommandMenu/pnlAlarm/txtAlarmDesc"));
         Run("click GameManager/CommandMenu/btnClose");
         Core.slots[3].stored = 9000;
         Run("wait 3");
@@ -48,7 +49,7 @@ public class EmergencyTests : GameTest
         Run("click GameManager/btnMenuPause", "slide GameManager/OptionsMenu/sliderRestart 1");
         StartGame();
         Run("wait 3", "click GameManager/btnMenuAlarm");
-        Assert.Equal(0, Get<Animator>("GameManager/CommandMenu/pnlAlarmFoodStorage").GetInteger("Param"));
+        Assert.Equal(0, Get<Animator>("GameManager/CommandMenu/pnlAlarm/pnlAlarmFoodStorage").GetInteger("Param"));
     }
 
     [Fact]

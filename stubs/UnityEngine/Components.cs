@@ -187,7 +187,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private Dictionary<string, int> integers = new Dictionary<string, int>();
+        public Dictionary<string, int> integers = new Dictionary<string, int>();
         public List<string> triggers = new List<string>();
 
         public void SetInteger(string name, int value)
