@@ -21,7 +21,7 @@ public class Helper : MonoBehaviour
 			if (string.IsNullOrEmpty(line))
 				continue;
 			
-			streamWriter.Write(line);
+			streamWriter.WriteLine(line);
 		}
 		streamWriter.Close();
 	}
@@ -125,7 +125,8 @@ public class Helper : MonoBehaviour
 		{
 			serialized = serialized + "-" + array[i];
 		}
-		serialized = serialized.TrimStart('-');
+		if (serialized.Length > 0)
+			serialized = serialized.Substring(1);
 
 		return serialized;
 	}
@@ -134,9 +135,17 @@ public class Helper : MonoBehaviour
 
 		string[] parseResult = serialized.Split('-');
 		List<int> retval = new List<int>();
+		bool negative = false;
 		foreach (string value in parseResult)
 		{
-			retval.Add(int.Parse(value));
+			// an empty piece is the minus sign of the next value
+			if (value.Length == 0)
+			{
+				negative = true;
+				continue;
+			}
+			retval.Add(int.Parse(negative ? "-" + value : value));
+			negative = false;
 		}
 
 		return retval;

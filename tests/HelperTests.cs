@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
@@ -24,6 +25,17 @@ public class HelperTests : GameTest
     {
         Assert.Equal("3-0-12", Helper.SerializeIntList(new List<int> { 3, 0, 12 }));
         Assert.Equal(new[] { 3, 0, 12 }, Helper.DeserializeIntList("3-0-12"));
+        Assert.Empty(Helper.DeserializeIntList(Helper.SerializeIntList(new List<int>())));
+        Assert.Equal(new[] { -3, 4, -5 }, Helper.DeserializeIntList(Helper.SerializeIntList(new List<int> { -3, 4, -5 })));
+    }
+
+    [Fact]
+    public void WriteToTextFileKeepsEachLine()
+    {
+        Directory.CreateDirectory("Assets/Resources");
+        Helper.WriteToTextFile("<a>\n<b/>\n</a>\n", "helper_test.xml");
+        Assert.Equal(new[] { "<a>", "<b/>", "</a>" }, File.ReadAllLines("Assets/Resources/helper_test.xml"));
+        Directory.Delete("Assets", true);
     }
 
     [Fact]
