@@ -24,11 +24,11 @@ public class MenuCorporate : MonoBehaviour
 
 	//set data 
 	public void Set() {
-		//list current listed copmanies total worths
-		List<Company> CompList = Core.companies.OrderByDescending(x=>x.TotalWorth).ToList();
-
 		//set your company's worth value
 		Core.companies.Single(x=>x.Name == "NovaMine").TotalWorth = Core.GetTotalValue();
+
+		//list current listed copmanies total worths
+		List<Company> CompList = Core.companies.OrderByDescending(x=>x.TotalWorth).ToList();
 
 		//set score table UI
 		for (int i=0; i< CompList.Count(); i++) {

@@ -32,6 +32,11 @@ public class CommandTests : GameTest
         }
         Assert.Equal(1, Get<Animator>(M + "pnlAlarm/pnlAlarmElectricity").GetInteger("Param"));
         Assert.Equal(Core.GetLabel("A2_TIP"), Text(M + "pnlAlarm/txtAlarmDesc"));
+        Core.credit = 800000;
+        Run("click " + M + "btnCorporate");
+        Assert.Equal("NovaMine", Text(M + "pnlCorporate/items2/TxtTitle"));
+        Assert.Equal("800,000.00", Text(M + "pnlCorporate/items2/TxtAmount"));
+        Run("click " + M + "btnLifeSupport");
         Assert.Equal("10/20", Text(M + "pnlLifeSupport/txtStorage2"));
         Assert.True(Active(M + "pnlLifeSupport"));
         Assert.False(Active(M + "pnlAlarm"));
