@@ -183,14 +183,14 @@ public class Core : MonoBehaviour
         if (slots.Where(x => x.id == "MAINTENANCEHUB").Count() > 0)
         {
             MaintenanceHub mh = (MaintenanceHub)slots.First(x => x.id == "MAINTENANCEHUB");
-            var rand = UnityEngine.Random.Range(0, slots.Count() - 1);
+            var rand = UnityEngine.Random.Range(0, slots.Count());
             slots[rand].IncreaseMaintenance((int)(mh.level*mh.efficiency*3f));
-            rand = UnityEngine.Random.Range(0, slots.Count() - 1);
+            rand = UnityEngine.Random.Range(0, slots.Count());
             slots[rand].IncreaseMaintenance((int)(mh.level*mh.efficiency*3f));
         }
-        var randNum = UnityEngine.Random.Range(0, slots.Count() - 1);
+        var randNum = UnityEngine.Random.Range(0, slots.Count());
         slots[randNum].DecreaseMaintenence();
-        randNum = UnityEngine.Random.Range(0, slots.Count() - 1);
+        randNum = UnityEngine.Random.Range(0, slots.Count());
         slots[randNum].DecreaseMaintenence();
         foreach (var dc in ddsList) {
             dc.DecreaseDroneMaintenance();
@@ -333,6 +333,7 @@ public class Core : MonoBehaviour
         if (worker == 0 && workerStorage > 0)
         {
             worker += 10;
+            UpdateStorageMods(10, GetSlots(Settings.ID_HAB));
         }
     }
 

@@ -152,7 +152,7 @@ public class DetailMenu : MonoBehaviour
         if (Time.time < timeKeeper)
             return;
 
-        timeKeeper++;
+        timeKeeper = Time.time + 1;
         if (tick == 0)
             tick = 1;
         else

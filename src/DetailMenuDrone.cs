@@ -54,7 +54,7 @@ public class DetailMenuDrone : MonoBehaviour
         {
             btnDrones[currentSelected].image.sprite = Resources.Load<Sprite>("Sprites/btn_drone_full_selected");
             var img = btnDrones[0].transform.Find("ImgMaintenance").GetComponent<Image>();
-            img.fillAmount = droneStation.drones[0].maintenance / 100f;
+            img.fillAmount = (float) droneStation.drones[0].maintenance / (float) MaxDroneMaintenance;
             if (droneStation.drones[0].maintenance < 90)
             {
                 SetMaintenanceReq(0);

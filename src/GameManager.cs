@@ -112,6 +112,7 @@ public class GameManager : MonoBehaviour
 
 	public void ShowMenu( Enums.MenuType type, Enums.CommandMenuType commandMenuType = Enums.CommandMenuType.Mining)
 	{
+		if( type == Enums.MenuType.TradeMenu && ( Core.tradeTimeRemain != 0 || Core.msgIndex < 4)) return;
 		if( currrentMenuType != Enums.MenuType.Empty)
 		{
 			// close current before show new Menu
@@ -123,7 +124,6 @@ public class GameManager : MonoBehaviour
 		{
 			case Enums.MenuType.TradeMenu:
 			{
-				if( Core.tradeTimeRemain != 0 || Core.msgIndex < 4) return;
 				var comp = TradeMenu.GetComponent<TradeMenu>();
 				comp.ResetSliders();
 				TradeMenu.SetActive( true);

@@ -594,6 +594,10 @@ public class Module
         {
             maintenance += point;
         }
+        else
+        {
+            maintenance = MaintenanceMax;
+        }
     }
 
     public void DecreaseMaintenence()
