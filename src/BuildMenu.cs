@@ -103,21 +103,21 @@ public class BuildMenu : MonoBehaviour {
 			Build(null);
 		});
 
-		SetTexts("REACTOR", btnBuild0, new Modules.Reactor());
-		SetTexts("BATTERY", btnBuild1, new Modules.Battery());
-		SetTexts("HAB", btnBuild2, new Modules.Hab());
-		SetTexts("DRONESTATION", btnBuild3, new Modules.DroneControlStation());
-		SetTexts("REFINERY", btnBuild4, new Modules.Refinery());
-		SetTexts("COMPONENTFACTORY", btnBuild5, new Modules.ComponentFactory());
-		SetTexts("PANORESTORAGE", btnBuild6, new Modules.StoragePanOre());
-		SetTexts("PANSTORAGE", btnBuild7, new Modules.StoragePan());
-		SetTexts("COMPONENTSTORAGE", btnBuild8, new Modules.ComponentStorage());
-		SetTexts("FOODSTORAGE", btnBuild9, new Modules.FoodStorage());
-		SetTexts("WATERSTORAGE", btnBuild10, new Modules.WaterStorage());
-		SetTexts("OXYGENGENERATOR", btnBuild11, new Modules.OxygenGenerator());
-		SetTexts("GREENHOUSE", btnBuild12, new Modules.GreenHouse());
-		SetTexts("TECHLAB", btnBuild13, new Modules.Techlab());
-		SetTexts("MAINTENANCEHUB", btnBuild14, new Modules.MaintenanceHub());
+		SetTexts(Settings.ID_REACTOR, btnBuild0, new Modules.Reactor());
+		SetTexts(Settings.ID_BATTERY, btnBuild1, new Modules.Battery());
+		SetTexts(Settings.ID_HAB, btnBuild2, new Modules.Hab());
+		SetTexts(Settings.ID_DRONE_STATION, btnBuild3, new Modules.DroneControlStation());
+		SetTexts(Settings.ID_REFINERY, btnBuild4, new Modules.Refinery());
+		SetTexts(Settings.ID_COMPONENT_FACTORY, btnBuild5, new Modules.ComponentFactory());
+		SetTexts(Settings.ID_PAN_ORE_STORAGE, btnBuild6, new Modules.StoragePanOre());
+		SetTexts(Settings.ID_PAN_STORAGE, btnBuild7, new Modules.StoragePan());
+		SetTexts(Settings.ID_COMPONENT_STORAGE, btnBuild8, new Modules.ComponentStorage());
+		SetTexts(Settings.ID_FOOD_STORAGE, btnBuild9, new Modules.FoodStorage());
+		SetTexts(Settings.ID_WATER_STORAGE, btnBuild10, new Modules.WaterStorage());
+		SetTexts(Settings.ID_OXYGEN_GENERATOR, btnBuild11, new Modules.OxygenGenerator());
+		SetTexts(Settings.ID_GREENHOUSE, btnBuild12, new Modules.GreenHouse());
+		SetTexts(Settings.ID_TECHLAB, btnBuild13, new Modules.Techlab());
+		SetTexts(Settings.ID_MAINTENANCEHUB, btnBuild14, new Modules.MaintenanceHub());
 		SetTexts(string.Empty, btnBuild15, null);
 		SetTexts(string.Empty, btnBuild16, null);
 		SetTexts(string.Empty, btnBuild17, null);
@@ -130,7 +130,7 @@ public class BuildMenu : MonoBehaviour {
 	
 	void Set () {
 		// Techlab
-		int techlab = Core.slots.Where(x => x.id == "TECHLAB").Count();
+		int techlab = Core.slots.Where(x => x.id == Settings.ID_TECHLAB).Count();
 		if(techlab > 0) {
 			if(btnBuild13.GetComponent<Animator>().GetInteger("State") != -1) {
 				btnBuild13.GetComponent<Animator>().SetInteger("State", -1);
@@ -138,7 +138,7 @@ public class BuildMenu : MonoBehaviour {
 		}
 
 		// Maintenance
-		int maintenancehub = Core.slots.Where(x => x.id == "MAINTENANCEHUB").Count();
+		int maintenancehub = Core.slots.Where(x => x.id == Settings.ID_MAINTENANCEHUB).Count();
 		if(maintenancehub > 0) {
 			if(btnBuild14.GetComponent<Animator>().GetInteger("State") != -1) {
 				btnBuild14.GetComponent<Animator>().SetInteger("State", -1);
@@ -153,13 +153,13 @@ public class BuildMenu : MonoBehaviour {
 	}
 	
 	void Build(Module module) {
-		int techlab = Core.slots.Where(x => x.id == "TECHLAB").Count();
-		if(techlab > 0 && module != null && module.id == "TECHLAB") {
+		int techlab = Core.slots.Where(x => x.id == Settings.ID_TECHLAB).Count();
+		if(techlab > 0 && module != null && module.id == Settings.ID_TECHLAB) {
 			return;
 		}
 
-		int maintenancehub = Core.slots.Where(x => x.id == "MAINTENANCEHUB").Count();
-		if(maintenancehub > 0 && module != null && module.id == "MAINTENANCEHUB") {
+		int maintenancehub = Core.slots.Where(x => x.id == Settings.ID_MAINTENANCEHUB).Count();
+		if(maintenancehub > 0 && module != null && module.id == Settings.ID_MAINTENANCEHUB) {
 			return;
 		}
 
@@ -185,31 +185,31 @@ public class BuildMenu : MonoBehaviour {
 		}
 
 		switch(flashID) {
-		case "REACTOR":
+		case Settings.ID_REACTOR:
 			targetAnim = btnBuild0.GetComponent<Animator>();
 			break;
-		case "BATTERY":
+		case Settings.ID_BATTERY:
 			targetAnim = btnBuild1.GetComponent<Animator>();
 			break;
-		case "HAB":
+		case Settings.ID_HAB:
 			targetAnim = btnBuild2.GetComponent<Animator>();
 			break;
-		case "DRONESTATION":
+		case Settings.ID_DRONE_STATION:
 			targetAnim = btnBuild3.GetComponent<Animator>();
 			break;
-		case "REFINERY":
+		case Settings.ID_REFINERY:
 			targetAnim = btnBuild4.GetComponent<Animator>();
 			break;
-		case "COMPONENTFACTORY":
+		case Settings.ID_COMPONENT_FACTORY:
 			targetAnim = btnBuild5.GetComponent<Animator>();
 			break;
-		case "PANORESTORAGE":
+		case Settings.ID_PAN_ORE_STORAGE:
 			targetAnim = btnBuild6.GetComponent<Animator>();
 			break;
-		case "PANSTORAGE":
+		case Settings.ID_PAN_STORAGE:
 			targetAnim = btnBuild7.GetComponent<Animator>();
 			break;
-		case "COMPONENTSTORAGE":
+		case Settings.ID_COMPONENT_STORAGE:
 			targetAnim = btnBuild8.GetComponent<Animator>();
 			break;
 		}

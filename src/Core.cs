@@ -117,14 +117,14 @@ public class Core : MonoBehaviour
         electricityStorage = slots.Where(x => x.storageType == ResourceType.Electricity && x.level > 0).Select(x => x.Storage).Sum();
         electricityGen = slots.Select(x => x.ElectricityConsumption).Sum() - (int) (memory * memoryMultiplier);
         electricityGen -= AlarmManager.alarmMemory * (int)(memoryOverflowMultiplier * memory);
-        var batteryMods = slots.Where(x => x.id == "BATTERY" && x.level > 0).ToList();
+        var batteryMods = slots.Where(x => x.id == Settings.ID_BATTERY && x.level > 0).ToList();
         UpdateStorageMods(electricityGen, batteryMods);
         electricity = slots.Where(x => x.storageType == ResourceType.Electricity && x.level > 0).Select(x => x.stored).Sum();
         // --- UPDATE PANTENITE ORE
         panteniteOreStorage = slots.Where(x => x.storageType == ResourceType.PanteniteOre && x.level > 0).Select(x => x.Storage).Sum();
         panteniteStorage = slots.Where(x => x.storageType == ResourceType.Pantenite && x.level > 0).Select(x => x.Storage).Sum();
-        var panteniteOreTanks = slots.Where(x => x.id == "PANORESTORAGE" && x.level > 0).ToList();
-        var panteniteTanks = slots.Where(x => x.id == "PANSTORAGE" && x.level > 0).ToList();
+        var panteniteOreTanks = slots.Where(x => x.id == Settings.ID_PAN_ORE_STORAGE && x.level > 0).ToList();
+        var panteniteTanks = slots.Where(x => x.id == Settings.ID_PAN_STORAGE && x.level > 0).ToList();
         var panteniteConsp = slots.Where(x => x.PanteniteConsumption < 0 && x.level > 0).Select(x => x.PanteniteConsumption).Sum();
         // --- COMPONENT
         componentGen = slots.Select(x => x.ComponentConsumption).Sum();
@@ -148,7 +148,7 @@ public class Core : MonoBehaviour
             panteniteOre = slots.Where(x => x.storageType == ResourceType.PanteniteOre && x.level > 0).Select(x => x.stored).Sum();
             pantenite = slots.Where(x => x.storageType == ResourceType.Pantenite && x.level > 0).Select(x => x.stored).Sum();
         }
-        var ddsList = slots.Where(x => x.id == "DRONESTATION" && x.level > 0).Cast<DroneControlStation>().ToList();
+        var ddsList = slots.Where(x => x.id == Settings.ID_DRONE_STATION && x.level > 0).Cast<DroneControlStation>().ToList();
         // --- GET PANTENITE ORE
         int panteniteOreGenDDS = ddsList.Select(x => x.Production).Sum();
         UpdateStorageMods(panteniteOreGenDDS, panteniteOreTanks);
@@ -160,10 +160,10 @@ public class Core : MonoBehaviour
         worker = slots.Where(x => x.storageType == ResourceType.Worker && x.level > 0).Select(x => x.stored).Sum();
         if (currentObjectiveSet > 2)
         {
-            var mods = slots.Where(x => x.id == "WATERSTORAGE" && x.level > 0).ToList();
+            var mods = slots.Where(x => x.id == Settings.ID_WATER_STORAGE && x.level > 0).ToList();
             waterGen = slots.Select(x => x.WaterConsumption).Sum() - (int)(worker * Config.multiplierWaterConsp);
             UpdateStorageMods(waterGen, mods);
-            var foodMods = slots.Where(x => x.id == "FOODSTORAGE" && x.level > 0).ToList();
+            var foodMods = slots.Where(x => x.id == Settings.ID_FOOD_STORAGE && x.level > 0).ToList();
             foodGen = slots.Select(x => x.FoodConsumption).Sum() - (int)(worker * Config.multiplierFoodConsp);
             UpdateStorageMods(foodGen, foodMods);
             foodStorage = slots.Where(x => x.storageType == ResourceType.Food && x.level > 0).Select(x => x.Storage).Sum();
@@ -180,9 +180,9 @@ public class Core : MonoBehaviour
         stateOxygen = SetLifeSupportState(oxygen, oxygenStorage);
         stateFood = SetLifeSupportState(food, foodStorage);
         // MAINTENANCE
-        if (slots.Where(x => x.id == "MAINTENANCEHUB").Count() > 0)
+        if (slots.Where(x => x.id == Settings.ID_MAINTENANCEHUB).Count() > 0)
         {
-            MaintenanceHub mh = (MaintenanceHub)slots.First(x => x.id == "MAINTENANCEHUB");
+            MaintenanceHub mh = (MaintenanceHub)slots.First(x => x.id == Settings.ID_MAINTENANCEHUB);
             var rand = UnityEngine.Random.Range(0, slots.Count());
             slots[rand].IncreaseMaintenance((int)(mh.level*mh.efficiency*3f));
             rand = UnityEngine.Random.Range(0, slots.Count());
@@ -270,7 +270,7 @@ public class Core : MonoBehaviour
 
     public static void UpdateComponent(int addComponent)
     {
-        var mods = slots.Where(x => (x.id == "COMPONENTSTORAGE" && x.level > 0)).ToList();
+        var mods = slots.Where(x => (x.id == Settings.ID_COMPONENT_STORAGE && x.level > 0)).ToList();
         UpdateStorageMods(addComponent, mods);
     }
 
@@ -354,16 +354,16 @@ public class Core : MonoBehaviour
 
     public static void ExecuteTrade(int addPanteniteOre, int addPantenite, int addWater, int addFood, int addComponent) {
         // adding pantenite ore
-        var mods = slots.Where(x => (x.id == "PANORESTORAGE")).ToList();
+        var mods = slots.Where(x => (x.id == Settings.ID_PAN_ORE_STORAGE)).ToList();
         UpdateStorageMods(addPanteniteOre, mods);
         // adding pantenite
-        mods = slots.Where(x => (x.id == "PANSTORAGE")).ToList();
+        mods = slots.Where(x => (x.id == Settings.ID_PAN_STORAGE)).ToList();
         UpdateStorageMods(addPantenite, mods);
         // addin water
-        mods = slots.Where(x => (x.id == "WATERSTORAGE")).ToList();
+        mods = slots.Where(x => (x.id == Settings.ID_WATER_STORAGE)).ToList();
         UpdateStorageMods(addWater, mods);
         // adding food        
-        mods = slots.Where(x => (x.id == "FOODSTORAGE")).ToList();
+        mods = slots.Where(x => (x.id == Settings.ID_FOOD_STORAGE)).ToList();
         UpdateStorageMods(addFood, mods);
         // adding component
         UpdateComponent(addComponent);
@@ -602,7 +602,7 @@ public class Core : MonoBehaviour
     public static void GameOverCheck()
     {
         float recover = credit / 2;
-        if (slots.Where(x => x.id == "BATTERY" && (x.state == SlotState.Started || x.state == SlotState.Maintaining || x.state == SlotState.Upgrading)).Count() == 0)
+        if (slots.Where(x => x.id == Settings.ID_BATTERY && (x.state == SlotState.Started || x.state == SlotState.Maintaining || x.state == SlotState.Upgrading)).Count() == 0)
         {
             warningText = GetLabel("E0");
             isGameOver = true;
@@ -610,13 +610,13 @@ public class Core : MonoBehaviour
         else if (electricity <= 0)
         {
             CheckResourceCost(0, -recover, 0);
-            var battMods = slots.Where(x => x.id == "BATTERY").ToList();
+            var battMods = slots.Where(x => x.id == Settings.ID_BATTERY).ToList();
             battMods.ForEach(delegate (Module x) { x.FillStorage(); });
             warningText = GetLabel("E1", recover.ToString());
             GameManager.instance.ShowMenu(MenuType.WarningBox, CommandMenuType.Mining);
             isGameOver = false;
         }
-        else if (slots.First(x => x.id == "SHIELDGENERATOR").state == SlotState.Broken) {
+        else if (slots.First(x => x.id == Settings.ID_SHIELD_GENERATOR).state == SlotState.Broken) {
             warningText = GetLabel("E2");
             isGameOver = true;
         } else if (currentObjectiveSet < 4) {
@@ -625,7 +625,7 @@ public class Core : MonoBehaviour
         else if (water <= 0)
         {
             CheckResourceCost(0, -recover, 0);
-            var waterMods = slots.Where(x => x.id == "WATERSTORAGE").ToList();
+            var waterMods = slots.Where(x => x.id == Settings.ID_WATER_STORAGE).ToList();
             waterMods.ForEach(delegate (Module x) { x.FillStorage(); });
             warningText = GetLabel("E3", recover.ToString());
             GameManager.instance.ShowMenu(MenuType.WarningBox, CommandMenuType.Mining);
@@ -642,7 +642,7 @@ public class Core : MonoBehaviour
         else if (food <= 0)
         {
             CheckResourceCost(0, -recover, 0);
-            var foodMods = slots.Where(x => x.id == "FOODSTORAGE").ToList();
+            var foodMods = slots.Where(x => x.id == Settings.ID_FOOD_STORAGE).ToList();
             foodMods.ForEach(delegate (Module x) { x.FillStorage(); });
             warningText = GetLabel("E5", recover.ToString());
             GameManager.instance.ShowMenu(MenuType.WarningBox, CommandMenuType.Mining);

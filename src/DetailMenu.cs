@@ -113,13 +113,13 @@ public class DetailMenu : MonoBehaviour
         
         pnlDroneStation.SetActive(false);
         pnlTechLab.SetActive(false);
-        if (Core.CurrentSlot.id == "DRONESTATION")
+        if (Core.CurrentSlot.id == Settings.ID_DRONE_STATION)
         {
             pnlDroneStation.SetActive(true);
             var pnlDrone = pnlDroneStation.GetComponent<DetailMenuDrone>();
             pnlDrone.Set((DroneControlStation)Core.CurrentSlot);
         }
-        else if (Core.CurrentSlot.id == "TECHLAB")
+        else if (Core.CurrentSlot.id == Settings.ID_TECHLAB)
         {
             pnlTechLab.SetActive(true);
             var pnlTech = pnlTechLab.GetComponent<DetailMenuTech>();
@@ -288,7 +288,7 @@ public class DetailMenu : MonoBehaviour
         pnlInfo.transform.Find("Text").GetComponent<Text>().text = txtInfoPanel;
         pnlInfo.transform.Find("Image").GetComponent<Image>().color = imgInfoColor;
 
-        if (Core.CurrentSlot.id == "DRONESTATION")
+        if (Core.CurrentSlot.id == Settings.ID_DRONE_STATION)
         {
             var pnlDrone = pnlDroneStation.GetComponent<DetailMenuDrone>();
             pnlDrone.SetUpdate((DroneControlStation) Core.CurrentSlot);

@@ -417,21 +417,21 @@ public class GameManager : MonoBehaviour
 				case 0:
 					ShowMessageBox( Core.GetLabel( "T0"));
 					SlotAnimTrigger( 4, "Flash");
-					buildMenu.flashID = "REACTOR";
+					buildMenu.flashID = Settings.ID_REACTOR;
 					break;
 				case 1:
 					if( Core.msgboxOpenned) return;
 					Core.msgIndex = 2;
 					break;
 				case 2:
-					if( Core.GetSlots( "REACTOR").Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_REACTOR).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T2"));
 					Core.ObjectiveCompleted( 1);
 					SlotAnimTrigger( 5, "Flash");
-					buildMenu.flashID = "HAB";
+					buildMenu.flashID = Settings.ID_HAB;
 					break;
 				case 3:
-					if( Core.msgIndex == 3 && Core.GetSlots( "HAB").Count() == 0) return;
+					if( Core.msgIndex == 3 && Core.GetSlots( Settings.ID_HAB).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T3"));
 					Core.ObjectiveCompleted( 2);
 					Core.tradeTimeRemain = 7;
@@ -441,11 +441,11 @@ public class GameManager : MonoBehaviour
 					ShowMessageBox( Core.GetLabel( "T4"));
 					break;
 				case 5:
-					var reactor = Core.slots.FirstOrDefault( x => x.id == "REACTOR");
+					var reactor = Core.slots.FirstOrDefault( x => x.id == Settings.ID_REACTOR);
 					if( reactor.worker != reactor.WorkerConsumption) return;
 					ShowMessageBox( Core.GetLabel( "T5"));
 					Core.ObjectiveCompleted( 3);
-					buildMenu.flashID = "DRONESTATION";
+					buildMenu.flashID = Settings.ID_DRONE_STATION;
 					break;
 				case 6:
 					if( Core.msgboxOpenned) return;
@@ -453,7 +453,7 @@ public class GameManager : MonoBehaviour
 					SlotAnimTrigger( 6, "Flash");
 					break;
 				case 7:
-					if( Core.GetSlots( "DRONESTATION").Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_DRONE_STATION).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T7"));
 					Core.ObjectiveCompleted( 4);
 					break;
@@ -467,14 +467,14 @@ public class GameManager : MonoBehaviour
 					ShowMessageBox( Core.GetLabel( "T8"));
 					break;
 				case 9:
-					var station = ( Modules.DroneControlStation) Core.slots.FirstOrDefault( x => x.id == "DRONESTATION");
+					var station = ( Modules.DroneControlStation) Core.slots.FirstOrDefault( x => x.id == Settings.ID_DRONE_STATION);
 					if( station.drones.Where( x => x.state == Enums.SlotState.Started).Count() < 3) return;
 					ShowMessageBox( Core.GetLabel( "T9"));
 					Core.ObjectiveCompleted( 1);
-					buildMenu.flashID = "PANORESTORAGE";
+					buildMenu.flashID = Settings.ID_PAN_ORE_STORAGE;
 					break;
 				case 10:
-					if( Core.GetSlots( "PANORESTORAGE").Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_PAN_ORE_STORAGE).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T10"));
 					Core.ObjectiveCompleted( 2);
 					break;
@@ -483,12 +483,12 @@ public class GameManager : MonoBehaviour
 					ShowMessageBox( Core.GetLabel( "T11"));
 					break;
 				case 12:
-					if( Core.GetSlots( "REFINERY").Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_REFINERY).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T12"));
 					Core.ObjectiveCompleted( 3);
 					break;
 				case 13:
-					if( Core.GetSlots( "PANSTORAGE").Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_PAN_STORAGE).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T13"));
 					Core.ObjectiveCompleted( 4);
 					break;
@@ -502,22 +502,22 @@ public class GameManager : MonoBehaviour
 					ShowMessageBox( Core.GetLabel( "T14"));
 					break;
 				case 15:
-					if( Core.GetSlots( "REACTOR").Where( x => x.level > 1).Count() == 0) return;
+					if( Core.GetSlots( Settings.ID_REACTOR).Where( x => x.level > 1).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T15"));
 					Core.ObjectiveCompleted( 1);
 					break;
 				case 16:
-					if( Core.slots.Where( x => x.id == "HAB" && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
+					if( Core.slots.Where( x => x.id == Settings.ID_HAB && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T16"));
 					Core.ObjectiveCompleted( 2);
 					break;
 				case 17:
-					if( Core.slots.Where( x => x.id == "SHIELDGENERATOR" && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
+					if( Core.slots.Where( x => x.id == Settings.ID_SHIELD_GENERATOR && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T17"));
 					Core.ObjectiveCompleted( 3);
 					break;
 				case 18:
-					if( Core.slots.Where( x => x.id == "BATTERY" && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
+					if( Core.slots.Where( x => x.id == Settings.ID_BATTERY && x.state == Enums.SlotState.Started && x.level > 1).Count() == 0) return;
 					ShowMessageBox( Core.GetLabel( "T18"));
 					Core.ObjectiveCompleted( 4);
 					break;
@@ -530,13 +530,13 @@ public class GameManager : MonoBehaviour
 				ShowMessageBox( Core.GetLabel( "T19"));
 				return;
 			}
-			else if( ( Core.GetSlots( "FOODSTORAGE").Count() > 0) && ( Core.objective1State == 0))
+			else if( ( Core.GetSlots( Settings.ID_FOOD_STORAGE).Count() > 0) && ( Core.objective1State == 0))
 			{
 				ShowMessageBox( Core.GetLabel( "T20"));
 				Core.ObjectiveCompleted( 1);
 				return;
 			}
-			var foodStorage = Core.slots.FirstOrDefault( x => x.id == "FOODSTORAGE" && x.state == Enums.SlotState.Started);
+			var foodStorage = Core.slots.FirstOrDefault( x => x.id == Settings.ID_FOOD_STORAGE && x.state == Enums.SlotState.Started);
 			if( foodStorage == null) return;
 			if( ( foodStorage.Storage > 0) && ( foodStorage.stored > foodStorage.Storage * 0.9) && ( Core.objective2State == 0))
 			{
@@ -544,13 +544,13 @@ public class GameManager : MonoBehaviour
 				Core.ObjectiveCompleted( 2);
 				return;
 			}
-			else if( ( Core.GetSlots( "WATERSTORAGE").Count() > 0) && ( Core.objective3State == 0))
+			else if( ( Core.GetSlots( Settings.ID_WATER_STORAGE).Count() > 0) && ( Core.objective3State == 0))
 			{
 				ShowMessageBox( Core.GetLabel( "T22"));
 				Core.ObjectiveCompleted( 3);
 				return;
 			}
-			var waterStorage = Core.slots.FirstOrDefault( x => x.id == "WATERSTORAGE" && x.state == Enums.SlotState.Started);
+			var waterStorage = Core.slots.FirstOrDefault( x => x.id == Settings.ID_WATER_STORAGE && x.state == Enums.SlotState.Started);
 			if( waterStorage == null) return;
 			if( ( waterStorage.Storage > 0) && ( waterStorage.stored > waterStorage.Storage * 0.9) && ( Core.objective4State == 0))
 			{
@@ -567,19 +567,19 @@ public class GameManager : MonoBehaviour
 				ShowMessageBox( Core.GetLabel( "T24"));
 				return;
 			}
-			else if( ( Core.GetSlots( "COMPONENTFACTORY").Count() > 0) && ( Core.objective1State == 0))
+			else if( ( Core.GetSlots( Settings.ID_COMPONENT_FACTORY).Count() > 0) && ( Core.objective1State == 0))
 			{
 				Core.msgIndex = 29;
 				Core.ObjectiveCompleted( 1);
 				return;
 			}
-			else if( ( Core.GetSlots( "OXYGENGENERATOR").Count() > 0) && ( Core.objective2State == 0))
+			else if( ( Core.GetSlots( Settings.ID_OXYGEN_GENERATOR).Count() > 0) && ( Core.objective2State == 0))
 			{
 				Core.msgIndex = 29;
 				Core.ObjectiveCompleted( 2);
 				return;
 			}
-			else if( ( Core.GetSlots( "GREENHOUSE").Count() > 0) && ( Core.objective3State == 0))
+			else if( ( Core.GetSlots( Settings.ID_GREENHOUSE).Count() > 0) && ( Core.objective3State == 0))
 			{
 				Core.msgIndex = 29;
 				Core.ObjectiveCompleted( 3);
@@ -605,7 +605,7 @@ public class GameManager : MonoBehaviour
 				Core.ObjectiveCompleted( 1);
 				return;
 			}
-			else if( ( Core.slots.Where( x => x.id == "BATTERY").Select( x => x.Storage).Sum() >= 30000) && ( Core.objective2State == 0))
+			else if( ( Core.slots.Where( x => x.id == Settings.ID_BATTERY).Select( x => x.Storage).Sum() >= 30000) && ( Core.objective2State == 0))
 			{
 				Core.msgIndex = 30;
 				Core.ObjectiveCompleted( 2);
@@ -613,7 +613,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				var station = Core.slots.Where( x => x.id == "DRONESTATION").Cast<Modules.DroneControlStation>().ToList();
+				var station = Core.slots.Where( x => x.id == Settings.ID_DRONE_STATION).Cast<Modules.DroneControlStation>().ToList();
 				if( ( station.Select( x => x.DroneCount).Sum() > 5) && Core.objective3State == 0)
 				{
 					Core.msgIndex = 30;
@@ -641,7 +641,7 @@ public class GameManager : MonoBehaviour
 				Core.ObjectiveCompleted( 1);
 				return;
 			}
-			else if( ( Core.slots.Where( x => x.id == "BATTERY").Select( x => x.Storage).Sum() >= 50000) && ( Core.objective2State == 0))
+			else if( ( Core.slots.Where( x => x.id == Settings.ID_BATTERY).Select( x => x.Storage).Sum() >= 50000) && ( Core.objective2State == 0))
 			{
 				Core.msgIndex = 31;
 				Core.ObjectiveCompleted( 2);
@@ -649,7 +649,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				var station = Core.slots.Where( x => x.id == "DRONESTATION").Cast<Modules.DroneControlStation>().ToList();
+				var station = Core.slots.Where( x => x.id == Settings.ID_DRONE_STATION).Cast<Modules.DroneControlStation>().ToList();
 				if( ( station.Select( x => x.DroneCount).Sum() > 9) && ( Core.objective3State == 0))
 				{
 					Core.msgIndex = 31;
@@ -685,7 +685,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				var station = Core.slots.Where( x => x.id == "DRONESTATION").Cast<Modules.DroneControlStation>().ToList();
+				var station = Core.slots.Where( x => x.id == Settings.ID_DRONE_STATION).Cast<Modules.DroneControlStation>().ToList();
 				if( ( station.Select( x => x.DroneCount).Sum() > 13) && ( Core.objective3State == 0))
 				{
 					Core.msgIndex = 32;
@@ -742,7 +742,7 @@ public class GameManager : MonoBehaviour
 				ShowMessageBox( Core.GetLabel( "T33"));
 				return;
 			}
-			else if( ( Core.slots.Single( x => x.id == "SHIELDGENERATOR").level > 7) && ( Core.objective1State == 0))
+			else if( ( Core.slots.Single( x => x.id == Settings.ID_SHIELD_GENERATOR).level > 7) && ( Core.objective1State == 0))
 			{
 				Core.msgIndex = 34;
 				Core.ObjectiveCompleted( 1);
@@ -798,7 +798,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				var station = Core.slots.Where( x => x.id == "DRONESTATION").Cast<Modules.DroneControlStation>().ToList();
+				var station = Core.slots.Where( x => x.id == Settings.ID_DRONE_STATION).Cast<Modules.DroneControlStation>().ToList();
 				if( ( station.Select( x => x.DroneCount).Sum() > 18) && ( Core.objective4State == 0))
 				{
 					Core.msgIndex = 35;

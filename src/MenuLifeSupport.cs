@@ -27,9 +27,9 @@ public class MenuLifeSupport : MonoBehaviour
 		txtStorage1.text = Core.food + "/" + Core.foodStorage;
 		txtStorage2.text = Core.worker + "/" + Core.workerStorage;
 
-		txtValue0.text = Core.slots.Where(x=>x.WaterConsumption < 0 && x.level > 0 && x.id == "GREENHOUSE").Select(x=>x.WaterConsumption).Sum().ToString("+#;-#;0");
+		txtValue0.text = Core.slots.Where(x=>x.WaterConsumption < 0 && x.level > 0 && x.id == Settings.ID_GREENHOUSE).Select(x=>x.WaterConsumption).Sum().ToString("+#;-#;0");
 		txtValue1.text = Core.slots.Where(x=>x.FoodConsumption > 0 && x.level > 0).Select(x=>x.FoodConsumption).Sum().ToString("+#;-#;0");
-		txtValue2.text = Core.slots.Where(x=>x.WaterConsumption < 0 && x.level > 0 && x.id == "OXYGENGENERATOR").Select(x=>x.WaterConsumption).Sum().ToString("+#;-#;0");
+		txtValue2.text = Core.slots.Where(x=>x.WaterConsumption < 0 && x.level > 0 && x.id == Settings.ID_OXYGEN_GENERATOR).Select(x=>x.WaterConsumption).Sum().ToString("+#;-#;0");
 		txtValue3.text = Core.slots.Where(x=>x.OxygenConsumption > 0 && x.level > 0).Select(x=>x.OxygenConsumption).Sum().ToString("+#;-#;0");
 
 		txtCons0.text = "-" + (int)(Core.worker*Config.multiplierWaterConsp);

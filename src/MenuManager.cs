@@ -31,8 +31,8 @@ public class MenuManager : MonoBehaviour
 	{
         if (Stats.GetInt("MESSAGE_INDEX") == 0) {
 			PlayerPrefs.DeleteAll();
-	        Stats.Set("PREF_SOUND", 1);
-	        Stats.Set("PREF_MUSIC", 1);
+	        Stats.Set(Settings.PREF_SOUND, 1);
+	        Stats.Set(Settings.PREF_MUSIC, 1);
         }
 
         btnPlay = btnPlay.GetComponent<Button>();
@@ -47,8 +47,8 @@ public class MenuManager : MonoBehaviour
         btnMusic.onClick.AddListener(SwitchMusic);
         btnLang.onClick.AddListener(SwitchLang);
         btnLeaderboard.onClick.AddListener (ShowLeaderboard);
-        int sound = Stats.GetInt("PREF_SOUND", 1);
-        int music = Stats.GetInt("PREF_MUSIC", 1);
+        int sound = Stats.GetInt(Settings.PREF_SOUND, 1);
+        int music = Stats.GetInt(Settings.PREF_MUSIC, 1);
         string lang = Stats.GetString("LANGUAGE", "ENG");
         btnSound.image.sprite = Resources.Load<Sprite>("Sprites/btn_sound" + sound);
         btnMusic.image.sprite = Resources.Load<Sprite>("Sprites/btn_music" + music);
@@ -94,7 +94,7 @@ public class MenuManager : MonoBehaviour
 
     public void SwitchSound() {
 
-		int index = Stats.GetInt("PREF_SOUND", 1);
+		int index = Stats.GetInt(Settings.PREF_SOUND, 1);
 
 		if (index == 1)
 			index = 0;
@@ -103,12 +103,12 @@ public class MenuManager : MonoBehaviour
 
 		Debug.Log("SwitchSound" + index );
 		btnSound.image.sprite = Resources.Load<Sprite> ("Sprites/btn_sound" + index);
-		Stats.Set("PREF_SOUND", index);
+		Stats.Set(Settings.PREF_SOUND, index);
 	}
 
 	public void SwitchMusic() {
 
-		int index = Stats.GetInt("PREF_MUSIC", 1);
+		int index = Stats.GetInt(Settings.PREF_MUSIC, 1);
 
 		if (index == 1)
 			index = 0;
@@ -117,7 +117,7 @@ public class MenuManager : MonoBehaviour
 
 		Debug.Log("SwitchMusic" + index );
 		btnMusic.image.sprite = Resources.Load<Sprite> ("Sprites/btn_music" + index);
-		Stats.Set("PREF_MUSIC", index);
+		Stats.Set(Settings.PREF_MUSIC, index);
 
         if (SoundManager.instance == null)
             return;

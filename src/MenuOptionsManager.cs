@@ -25,9 +25,9 @@ public class MenuOptionsManager : MonoBehaviour
 
     public void OnEnable() {
 
-        int sound = Stats.GetInt("PREF_SOUND", 1);
+        int sound = Stats.GetInt(Settings.PREF_SOUND, 1);
 		btnSound.image.sprite = Resources.Load<Sprite>("Sprites/btn_sound" + sound);
-		int music = Stats.GetInt("PREF_MUSIC", 1);
+		int music = Stats.GetInt(Settings.PREF_MUSIC, 1);
 		btnMusic.image.sprite = Resources.Load<Sprite>("Sprites/btn_music" + music);
         sliderRestart.value = 0.03f;
         if (Core.isTutorialOn == 1) {
@@ -40,7 +40,7 @@ public class MenuOptionsManager : MonoBehaviour
 
     public void SwitchSound() {
 
-		int index = Stats.GetInt("PREF_SOUND", 1);
+		int index = Stats.GetInt(Settings.PREF_SOUND, 1);
 
 		if (index == 1)
 			index = 0;
@@ -48,7 +48,7 @@ public class MenuOptionsManager : MonoBehaviour
 			index = 1;
 
 		btnSound.image.sprite = Resources.Load<Sprite> ("Sprites/btn_sound" + index);
-		Stats.Set("PREF_SOUND", index);
+		Stats.Set(Settings.PREF_SOUND, index);
 
 		if (SoundManager.instance == null)
 			return;
@@ -58,7 +58,7 @@ public class MenuOptionsManager : MonoBehaviour
 
 	public void SwitchMusic() {
 
-		int index = Stats.GetInt("PREF_MUSIC", 1);
+		int index = Stats.GetInt(Settings.PREF_MUSIC, 1);
 
 		if (index == 1)
 			index = 0;
@@ -66,7 +66,7 @@ public class MenuOptionsManager : MonoBehaviour
 			index = 1;
 
 		btnMusic.image.sprite = Resources.Load<Sprite> ("Sprites/btn_music" + index);
-		Stats.Set("PREF_MUSIC", index);
+		Stats.Set(Settings.PREF_MUSIC, index);
 
         if (SoundManager.instance == null)
             return;

@@ -18,7 +18,7 @@ public class MenuProduction : MonoBehaviour
 
     public void Set()
     {
-        txtValue0.text = Core.slots.Where(x => x.id == "DRONESTATION" && x.level > 0).Cast<Modules.DroneControlStation>().Select(x => x.Production).Sum().ToString("+#;-#;0");
+        txtValue0.text = Core.slots.Where(x => x.id == Settings.ID_DRONE_STATION && x.level > 0).Cast<Modules.DroneControlStation>().Select(x => x.Production).Sum().ToString("+#;-#;0");
         txtValue1.text = Core.slots.Where(x => x.PanteniteOreConsumption < 0 && x.level > 0).Select(x => x.PanteniteOreConsumption).Sum().ToString("+#;-#;0");
         txtValue2.text = Core.slots.Where(x => x.PanteniteConsumption > 0 && x.level > 0).Select(x => x.PanteniteConsumption).Sum().ToString("+#;-#;0");
         txtValue3.text = Core.slots.Where(x => x.PanteniteConsumption < 0 && x.level > 0).Select(x => x.PanteniteConsumption).Sum().ToString("+#;-#;0");

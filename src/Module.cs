@@ -1012,7 +1012,7 @@ public class Module
                 result = PanteniteConsumption;
                 break;
             case Enums.ResourceType.PanteniteOre:
-                if (id == "DRONESTATION")
+                if (id == Settings.ID_DRONE_STATION)
                 {
                     result = ((Modules.DroneControlStation)this).Production;
                 }
