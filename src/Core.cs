@@ -54,7 +54,7 @@ public class Core : MonoBehaviour
     public static int currentSlotIndex = 00;
     public static int isTutorialOn = 1;
     public static bool isGameOver = false;
-    public static bool msgboxOpenned = false;
+    public static bool msgboxOpened = false;
     public static string warningText = string.Empty;
     public static List<ResourceType> storageAlarms = new List<ResourceType>();
     public static List<Company> companies;
@@ -189,9 +189,9 @@ public class Core : MonoBehaviour
             slots[rand].IncreaseMaintenance((int)(mh.level*mh.efficiency*3f));
         }
         var randNum = UnityEngine.Random.Range(0, slots.Count());
-        slots[randNum].DecreaseMaintenence();
+        slots[randNum].DecreaseMaintenance();
         randNum = UnityEngine.Random.Range(0, slots.Count());
-        slots[randNum].DecreaseMaintenence();
+        slots[randNum].DecreaseMaintenance();
         foreach (var dc in ddsList) {
             dc.DecreaseDroneMaintenance();
         }

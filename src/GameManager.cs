@@ -11,7 +11,7 @@ public class GameManager : MonoBehaviour
 	public PlayGamesScript playGamesScript;
 
 	private Enums.MenuType previousMenuType;
-	private Enums.MenuType currrentMenuType;
+	private Enums.MenuType currentMenuType;
 
 	private bool  isStarted;
 	private int   counter;
@@ -113,10 +113,10 @@ public class GameManager : MonoBehaviour
 	public void ShowMenu( Enums.MenuType type, Enums.CommandMenuType commandMenuType = Enums.CommandMenuType.Mining)
 	{
 		if( type == Enums.MenuType.TradeMenu && ( Core.tradeTimeRemain != 0 || Core.msgIndex < 4)) return;
-		if( currrentMenuType != Enums.MenuType.Empty)
+		if( currentMenuType != Enums.MenuType.Empty)
 		{
 			// close current before show new Menu
-			Enums.MenuType lastMenuType = currrentMenuType;
+			Enums.MenuType lastMenuType = currentMenuType;
 			HideMenu( 1);
 			previousMenuType = lastMenuType;
 		}
@@ -160,13 +160,13 @@ public class GameManager : MonoBehaviour
 				OptionsMenu.SetActive( true);			
 			} break;
 		}
-		currrentMenuType = type;
+		currentMenuType = type;
 		SoundManager.instance.PlayFX2();
 	}
 
 	public void HideMenu(int param = 0)
 	{
-		switch( currrentMenuType)
+		switch( currentMenuType)
 		{
 			case Enums.MenuType.TradeMenu:
 			{
@@ -201,7 +201,7 @@ public class GameManager : MonoBehaviour
 				OptionsMenu.SetActive( false);			
 			} break;
 		}
-		currrentMenuType = Enums.MenuType.Empty;
+		currentMenuType = Enums.MenuType.Empty;
 		if( previousMenuType != Enums.MenuType.Empty)
 		{
 			ShowMenu( previousMenuType);
@@ -293,7 +293,7 @@ public class GameManager : MonoBehaviour
 		if( counter == 0)
 		{
 			counter = 3;
-			if( currrentMenuType != Enums.MenuType.TradeMenu)
+			if( currentMenuType != Enums.MenuType.TradeMenu)
 				Core.UpdateResources();
 			UpdateHUD();
 			// check if all alarms cleared
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour
 					buildMenu.flashID = Settings.ID_REACTOR;
 					break;
 				case 1:
-					if( Core.msgboxOpenned) return;
+					if( Core.msgboxOpened) return;
 					Core.msgIndex = 2;
 					break;
 				case 2:
@@ -448,7 +448,7 @@ public class GameManager : MonoBehaviour
 					buildMenu.flashID = Settings.ID_DRONE_STATION;
 					break;
 				case 6:
-					if( Core.msgboxOpenned) return;
+					if( Core.msgboxOpened) return;
 					ShowMessageBox( Core.GetLabel( "T6"));
 					SlotAnimTrigger( 6, "Flash");
 					break;
@@ -479,7 +479,7 @@ public class GameManager : MonoBehaviour
 					Core.ObjectiveCompleted( 2);
 					break;
 				case 11:
-					if( Core.msgboxOpenned) return;
+					if( Core.msgboxOpened) return;
 					ShowMessageBox( Core.GetLabel( "T11"));
 					break;
 				case 12:
@@ -850,7 +850,7 @@ public class GameManager : MonoBehaviour
 				ShowMessageBox( Core.GetLabel( "T36"));
 				return;
 			}
-			else if( ( Core.msgIndex == 37) && !Core.msgboxOpenned)
+			else if( ( Core.msgIndex == 37) && !Core.msgboxOpened)
 			{
 				ShowMessageBox( Core.GetLabel( "T37"));
 				return;
@@ -886,7 +886,7 @@ public class GameManager : MonoBehaviour
 		Core.msgIndex++;
 		if( Core.isTutorialOn == 0)
 			return;
-		Core.msgboxOpenned = true;
+		Core.msgboxOpened = true;
 		var msgBox = MessageBox.GetComponent<MessageBox>();
 		msgBox.SetText( msg);
 		if( portrait == "Elizabeth")
@@ -898,9 +898,9 @@ public class GameManager : MonoBehaviour
 
 	public void HideMessageBox()
 	{
-		if( !Core.msgboxOpenned) return;
+		if( !Core.msgboxOpened) return;
 		MessageBox.SetActive( false);
-		Core.msgboxOpenned = false;
+		Core.msgboxOpened = false;
 	}
 
 	public void Log( string msg, Enums.MessageType type = Enums.MessageType.Message, string param = "")

@@ -163,7 +163,7 @@ public class Helper : MonoBehaviour
 		return retval;
 	}
 
-	public static List<int> SuffleList(List<int> list) {
+	public static List<int> ShuffleList(List<int> list) {
 
 		int count = list.Count;
 		while (count > 1 && CheckListOrder(list))

@@ -600,7 +600,7 @@ public class Module
         }
     }
 
-    public void DecreaseMaintenence()
+    public void DecreaseMaintenance()
     {
         if (isMaintainable == 0)
         {

@@ -109,7 +109,7 @@ public class TradeMenu : MonoBehaviour {
         // passed to Core.UpdateStorageMods.
         if(Core.workerStorage > 0)
         {
-            var halitabs = Core.slots.Where(x => x.id == Settings.ID_HAB).ToList();
+            var habs = Core.slots.Where(x => x.id == Settings.ID_HAB).ToList();
             if(Core.worker == 0)
             {
                 workerCost = 10;
@@ -118,7 +118,7 @@ public class TradeMenu : MonoBehaviour {
             {
                 workerCost = UnityEngine.Random.Range(2, 10);
             }
-            Core.UpdateStorageMods(workerCost, halitabs);
+            Core.UpdateStorageMods(workerCost, habs);
 
             txtDesc.text = Core.GetLabel("W7", workerCost.ToString());
         }

@@ -137,7 +137,7 @@ public class BaseTests : BaseTest
         Run($"click {D}pnlProgress/btnCancel");
         Assert.Equal(21500, Core.credit);
         reactor.maintenance = 1;
-        reactor.DecreaseMaintenence();
+        reactor.DecreaseMaintenance();
         Assert.Equal("Sprites/module_broken", Bg(4));
         Run($"click {D}btnTabMaintenance");
         Assert.Equal("-1300", Text(R + "txtReqCredit"));

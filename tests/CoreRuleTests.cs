@@ -65,7 +65,7 @@ public class CoreRuleTests : BaseTest
         Run("wait 3");
         Assert.Equal(0.25f, Bar(4));
         refinery.maintenance = 1;
-        refinery.DecreaseMaintenence();
+        refinery.DecreaseMaintenance();
         Assert.Equal(SlotState.Broken, refinery.state);
         Assert.Equal(new[] { 0, 0 }, new[] { refinery.worker, Core.workerBusy });
         Assert.Equal("Sprites/module_broken", Bg(4));

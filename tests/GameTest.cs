@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
         Core.ResetLabel();
         Core.storageAlarms.Clear();
-        Core.msgboxOpenned = false;
+        Core.msgboxOpened = false;
         Screen.SetResolution(1920, 1080, false);
         Console.SetOut(log);
         player = new GamePlayer(log);

@@ -44,10 +44,10 @@ public class HelperTests : GameTest
         List<int> list = Helper.GenerateIntList(5);
         Assert.Equal(new[] { 0, 1, 2, 3, 4 }, list);
         Assert.True(Helper.CheckListOrder(list));
-        Helper.SuffleList(list);
+        Helper.ShuffleList(list);
         Assert.False(Helper.CheckListOrder(list));
         Assert.Equal(new[] { 0, 1, 2, 3, 4 }, list.OrderBy(x => x));
-        Assert.Equal(new[] { 9 }, Helper.SuffleList(new List<int> { 9 }));
+        Assert.Equal(new[] { 9 }, Helper.ShuffleList(new List<int> { 9 }));
         Assert.True(Helper.CheckListOrder(new List<int> { 1, 1, 2 }));
         Assert.False(Helper.CheckListOrder(new List<int> { 2, 1 }));
     }
