@@ -23,7 +23,7 @@ public class CameraManager : MonoBehaviour {
 
         float targetaspect = targetAspectW / targetAspectH;
         
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         
         float scaleheight = windowaspect / targetaspect;
         

@@ -140,12 +140,12 @@ public class CommandMenu : MonoBehaviour
     {
         currentTabType = type;
         SoundManager.instance.PlayFX();
-        pnlMining.SetActive(type == Enums.CommandMenuType.Mining ? true : false);
-        pnlCommand.SetActive(type == Enums.CommandMenuType.Resources ? true : false);
-        pnlCorporate.SetActive(type == Enums.CommandMenuType.Corporations ? true : false);
-        pnlObjective.SetActive(type == Enums.CommandMenuType.Objectives ? true : false);
-        pnlAlarm.SetActive(type == Enums.CommandMenuType.Alarms ? true : false);
-        pnlLifeSupport.SetActive(type == Enums.CommandMenuType.LifeSupport ? true : false);
+        pnlMining.SetActive(type == Enums.CommandMenuType.Mining);
+        pnlCommand.SetActive(type == Enums.CommandMenuType.Resources);
+        pnlCorporate.SetActive(type == Enums.CommandMenuType.Corporations);
+        pnlObjective.SetActive(type == Enums.CommandMenuType.Objectives);
+        pnlAlarm.SetActive(type == Enums.CommandMenuType.Alarms);
+        pnlLifeSupport.SetActive(type == Enums.CommandMenuType.LifeSupport);
 
         btnMining.image.sprite = Resources.Load<Sprite>("Sprites/btn_tab_mining_" + (type == Enums.CommandMenuType.Mining ? "over" : "up"));
         btnCommand.image.sprite = Resources.Load<Sprite>("Sprites/btn_tab_command_" + (type == Enums.CommandMenuType.Resources ? "over" : "up"));
@@ -153,7 +153,7 @@ public class CommandMenu : MonoBehaviour
         btnObjective.image.sprite = Resources.Load<Sprite>("Sprites/btn_tab_objective_" + (type == Enums.CommandMenuType.Objectives ? "over" : "up"));
         btnAlarm.image.sprite = Resources.Load<Sprite>("Sprites/btn_tab_alarm_" + (type == Enums.CommandMenuType.Alarms ? "over" : "up"));
         btnLifeSupport.image.sprite = Resources.Load<Sprite>("Sprites/btn_tab_lifesupport_" + (type == Enums.CommandMenuType.LifeSupport ? "over" : "up"));
-        txtTitle.text = Core.GetLabel("L" + (80 + type.GetHashCode()));
+        txtTitle.text = Core.GetLabel("L" + (80 + (int)type));
         UpdateMenu();
     }
 
@@ -197,34 +197,34 @@ public class CommandMenu : MonoBehaviour
         imgMemory.fillAmount = Core.memory / Core.memoryStorage;
 
         txtElectricity.text = Core.electricity + "/" + Core.electricityStorage;
-        imgElectricity.fillAmount = (float)Core.electricity / (float)Core.electricityStorage;
+        imgElectricity.fillAmount = (float)Core.electricity / Core.electricityStorage;
 
         txtComponent.text = Core.componentGen.ToString("+#;-#;0") + " (" + Core.component + "/" + Core.componentStorage + ")";
-        imgComponent.fillAmount = (float)Core.component / (float)Core.componentStorage;
+        imgComponent.fillAmount = (float)Core.component / Core.componentStorage;
 
         txtPoint.text = Core.point.ToString();
 
         txtWater.text = Core.waterGen.ToString("+#;-#;0") + " (" + Core.water + "/" + Core.waterStorage + ")";
-        imgWater.fillAmount = (float)Core.water / (float)Core.waterStorage;
+        imgWater.fillAmount = (float)Core.water / Core.waterStorage;
 
         txtOxygen.text = Core.oxygenGen.ToString("+#;-#;0") + " (" + Core.oxygen + "/" + Core.oxygenStorage + ")";
-        imgOxygen.fillAmount = (float)Core.oxygen / (float)Core.oxygenStorage;
+        imgOxygen.fillAmount = (float)Core.oxygen / Core.oxygenStorage;
 
         txtFood.text = Core.foodGen.ToString("+#;-#;0") + " (" + Core.food + "/" + Core.foodStorage + ")";
-        imgFood.fillAmount = (float)Core.food / (float)Core.foodStorage;
+        imgFood.fillAmount = (float)Core.food / Core.foodStorage;
 
         imgMorale.fillAmount = imgFood.fillAmount;
 
         txtCredit.text = Core.credit.ToString();
 
         txtPanteniteOre.text = Core.panteniteOreGen.ToString("+#;-#;0") + " (" + Core.panteniteOre + "/" + Core.panteniteOreStorage + ")";
-        imgPanteniteOre.fillAmount = (float)Core.panteniteOre / (float)Core.panteniteOreStorage;
+        imgPanteniteOre.fillAmount = (float)Core.panteniteOre / Core.panteniteOreStorage;
 
         txtPantenite.text = Core.panteniteGen.ToString("+#;-#;0") + " (" + Core.pantenite + "/" + Core.panteniteStorage + ")";
-        imgPantenite.fillAmount = (float)Core.pantenite / (float)Core.panteniteStorage;
+        imgPantenite.fillAmount = (float)Core.pantenite / Core.panteniteStorage;
 
         txtWorker.text = Core.workerBusy + " (" + Core.worker + "/" + Core.workerStorage + ")";
-        imgWorker.fillAmount = (float)Core.worker / (float)Core.workerStorage;
+        imgWorker.fillAmount = (float)Core.worker / Core.workerStorage;
 
         imgMemory.color = Helper.ColorByValue(imgMemory.fillAmount);
         imgElectricity.color = Helper.ColorByValue(imgElectricity.fillAmount, true);

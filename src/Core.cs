@@ -282,7 +282,7 @@ public class Core : MonoBehaviour
 
     public static LifeSupportState SetLifeSupportState(int current, int total)
     {
-        float fill = (float)current / (float)total;
+        float fill = (float)current / total;
         if (fill >= 0.8)
             return LifeSupportState.Excellent;
         if(fill >= 0.6)

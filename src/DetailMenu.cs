@@ -198,7 +198,7 @@ public class DetailMenu : MonoBehaviour
         imgStatCircle.fillAmount = Core.CurrentSlot.efficiency;
         if (Core.CurrentSlot.moduleType == ModuleType.Storage)
         {
-            imgStat6.fillAmount = (float)Core.CurrentSlot.stored / (float)Core.CurrentSlot.Storage;
+            imgStat6.fillAmount = (float)Core.CurrentSlot.stored / Core.CurrentSlot.Storage;
             txtStat6.text = Core.CurrentSlot.stored + " / " + Core.CurrentSlot.Storage;
         }
         else if(Core.CurrentSlot.moduleType == ModuleType.Resource)

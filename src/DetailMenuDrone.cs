@@ -54,7 +54,7 @@ public class DetailMenuDrone : MonoBehaviour
         {
             btnDrones[currentSelected].image.sprite = Resources.Load<Sprite>("Sprites/btn_drone_full_selected");
             var img = btnDrones[0].transform.Find("ImgMaintenance").GetComponent<Image>();
-            img.fillAmount = (float) droneStation.drones[0].maintenance / (float) MaxDroneMaintenance;
+            img.fillAmount = (float) droneStation.drones[0].maintenance / MaxDroneMaintenance;
             if (droneStation.drones[0].maintenance < 90)
             {
                 SetMaintenanceReq(0);
@@ -76,7 +76,7 @@ public class DetailMenuDrone : MonoBehaviour
             {
                 btnDrones[i].image.sprite = Resources.Load<Sprite>("Sprites/btn_drone_full");
                 var img = btnDrones[i].transform.Find("ImgMaintenance").GetComponent<Image>();
-                img.fillAmount = (float) droneStation.drones[i].maintenance / (float) MaxDroneMaintenance;
+                img.fillAmount = (float) droneStation.drones[i].maintenance / MaxDroneMaintenance;
             }
         }
     }
@@ -102,7 +102,7 @@ public class DetailMenuDrone : MonoBehaviour
             {
                 btnDrones[i].image.sprite = Resources.Load<Sprite>("Sprites/btn_drone_full" + selectedText);
                 var img = btnDrones[i].transform.Find("ImgMaintenance").GetComponent<Image>();
-                img.fillAmount = (float)droneStation.drones[i].maintenance / (float)MaxDroneMaintenance;
+                img.fillAmount = (float)droneStation.drones[i].maintenance / MaxDroneMaintenance;
                 if(droneStation.drones[i].maintenance >= 60)
                 {                    
                     img.color = Settings.colorGreen;

@@ -35,7 +35,6 @@ public class DetailMenuTech : MonoBehaviour
     {
         for (int i = 0; i < BtnTech.Length; i++)
         {
-            int localI = i;
             // The sprite path is built from the index. For example, tech 2 loads
             // "Sprites/tech2_inactive" while its entry is 0 and "Sprites/tech2" once it is
             // unlocked.

@@ -41,7 +41,7 @@ public class Helper : MonoBehaviour
 
 		if (total == 0)
 			return 0.0f;
-		return (float)(total - remain) / (float)total;
+		return (float)(total - remain) / total;
 	}
 
 	public static string IntToTime(int seconds) {

@@ -28,8 +28,8 @@ public class MenuProduction : MonoBehaviour
         txtStorage1.text = Core.pantenite + "/" + Core.panteniteStorage;
         txtStorage2.text = Core.component + "/" + Core.componentStorage;
 
-        imgStorage0.fillAmount = (float)Core.panteniteOre / (float)Core.panteniteOreStorage;
-        imgStorage1.fillAmount = (float)Core.pantenite / (float)Core.panteniteStorage;
-        imgStorage2.fillAmount = (float)Core.component / (float)Core.componentStorage;
+        imgStorage0.fillAmount = (float)Core.panteniteOre / Core.panteniteOreStorage;
+        imgStorage1.fillAmount = (float)Core.pantenite / Core.panteniteStorage;
+        imgStorage2.fillAmount = (float)Core.component / Core.componentStorage;
     }
 }

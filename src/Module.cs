@@ -23,7 +23,7 @@ public class Module
     {
         get
         {
-            return ((float)(timeTotal - timeRemain) / (float)timeTotal);
+            return ((float)(timeTotal - timeRemain) / timeTotal);
         }
     }
 

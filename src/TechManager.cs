@@ -21,9 +21,7 @@ public static class TechManager
     {
         for (int i = 0; i < techs.Length; ++i)
         {
-            int ix = i;
-            
-            techs[i] = Stats.GetInt("TECH_" + ix, 0);
+            techs[i] = Stats.GetInt("TECH_" + i, 0);
         }
     }
 
@@ -31,9 +29,7 @@ public static class TechManager
     {
         for (int i = 0; i < techs.Length; ++i)
         {
-            int ix = i;
-            
-            Stats.Set("TECH_" + ix, techs[i]);
+            Stats.Set("TECH_" + i, techs[i]);
         }
     }
 }

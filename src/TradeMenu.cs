@@ -146,7 +146,7 @@ public class TradeMenu : MonoBehaviour {
             slider0.gameObject.SetActive(true);
             // The handle is set to the stock fraction and then copied into the fill. For example,
             // 50 ore of 200 gives 0.25.
-            slider0.value = (float)Core.panteniteOre / (float)maxPanteniteOre;
+            slider0.value = (float)Core.panteniteOre / maxPanteniteOre;
             slider0.transform.Find("Background1").GetComponent<Image>().fillAmount = slider0.value;
 
             if (maxComponent == 0)
@@ -156,7 +156,7 @@ public class TradeMenu : MonoBehaviour {
             else
             {
                 slider4.gameObject.SetActive(true);
-                slider4.value = (float)Core.component / (float)maxComponent;
+                slider4.value = (float)Core.component / maxComponent;
                 slider4.transform.Find("Background1").GetComponent<Image>().fillAmount = slider4.value;
             }
 		}
@@ -166,7 +166,7 @@ public class TradeMenu : MonoBehaviour {
 		else
 		{
 			slider1.gameObject.SetActive(true);
-            slider1.value = (float)Core.pantenite / (float)maxPantenite;
+            slider1.value = (float)Core.pantenite / maxPantenite;
             slider1.transform.Find("Background1").GetComponent<Image>().fillAmount = slider1.value;
 		}
 		
@@ -175,7 +175,7 @@ public class TradeMenu : MonoBehaviour {
 		else
 		{
 			slider2.gameObject.SetActive(true);
-            slider2.value = (float)Core.water / (float)maxWater;
+            slider2.value = (float)Core.water / maxWater;
             slider2.transform.Find("Background1").GetComponent<Image>().fillAmount = slider2.value;
 		}
 
@@ -184,7 +184,7 @@ public class TradeMenu : MonoBehaviour {
 		else
 		{
 			slider3.gameObject.SetActive(true);
-            slider3.value = (float)Core.food / (float)maxFood;
+            slider3.value = (float)Core.food / maxFood;
             slider3.transform.Find("Background1").GetComponent<Image>().fillAmount = slider3.value;
 		}
 
